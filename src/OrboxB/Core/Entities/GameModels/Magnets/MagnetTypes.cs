@@ -1,0 +1,13 @@
+namespace OrboxB.Core.Entities.GameModels.Magnets
+{
+    /// <summary>
+    /// Flag values are powers of two, so directions can be combined bitwise.
+    /// </summary>
+    public enum MagnetTypes
+    {
+        Left    = 1,
+        Right   = 2,
+        Up      = 4,
+        Down    = 8,
+    }
+}
