@@ -56,7 +56,7 @@ namespace OrboxGame
             var batch = ScreenManager.SpriteBatch;
             // Only the base background fades with the transition alpha; the title and footer are
             // always drawn opaque.
-            batch.Draw(background, (new Vector2(0f, 0f)), new Color(255, 255, 255, TransitionAlpha));
+            batch.Draw(background, (new Vector2(0f, 0f)), new Color((byte)255, (byte)255, (byte)255, TransitionAlpha));
             bgLayer1.Draw(batch);
             batch.Draw(title, new Rectangle(150, -20, 431, 191), Color.White);
             batch.Draw(calroto, new Rectangle(342, 455, 116, 18), Color.White);

@@ -1,7 +1,6 @@
 using OrboxB.Core.Components;
 using OrboxC.Core.Entities;
 using OrboxC.Core.ScreenManager;
-using OrboxC.Entities;
 using OrboxC.Level;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -9,7 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System.Threading;
 using System;
 using Microsoft.Xna.Framework.Input.Touch;
-using OrboxB.Core.AsyncRequest;
 using OrboxC.Core.Components;
 using System.Xml.Serialization;
 

@@ -3,7 +3,6 @@ using OrboxC.Core.Entities;
 using OrboxC.Core.ScreenManager;
 using OrboxC.Core.Components;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 

@@ -4,10 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Storage;
 using System.IO.IsolatedStorage;
-using OrboxC.Core.Levels.Generators;
-using OrboxC.Core.Levels;
 using OrboxC.Core.Entities;
 
 

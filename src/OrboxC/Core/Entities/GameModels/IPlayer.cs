@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using OrboxC.Core.Entities.GameModels.Redirects;
-using OrboxC.Core.Entities.GameModels.Teleports;
 
 namespace OrboxC.Core.Entities.GameModels
 {

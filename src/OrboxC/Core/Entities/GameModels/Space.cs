@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using OrboxC.Core.Entities.GameModels;
 using OrboxC.Core.Components.Wrappers;
 using OrboxC.Core.Entities.Attributes;
-using OrboxC.Core.Messages;
 
 namespace OrboxC.Core.Entities.GameModels
 {
