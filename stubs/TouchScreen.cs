@@ -2,7 +2,7 @@
 // MonoGame DesktopGL feeds no touches itself, so this component hands the finger's down, moves
 // and up to the window's TouchPanelState each frame, before the screens read them.
 using System.Reflection;
-using Microsoft.Xna.Framework.Input;
+using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Microsoft.Xna.Framework
@@ -10,6 +10,7 @@ namespace Microsoft.Xna.Framework
     public sealed class TouchScreen : GameComponent
     {
         private const int FingerId = 0;
+        private const uint LeftButton = 1;
 
         private static readonly MethodInfo AddEvent = typeof(TouchPanelState).GetMethod("AddEvent",
             BindingFlags.NonPublic | BindingFlags.Instance, null,
@@ -27,11 +28,18 @@ namespace Microsoft.Xna.Framework
             UpdateOrder = -1;
         }
 
+        /// <summary>
+        /// SDL's own record of the pointer in the window. MonoGame's Mouse asks X for the global
+        /// pointer, which does not move while a button is held.
+        /// </summary>
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern uint SDL_GetMouseState(out int x, out int y);
+
         public override void Update(GameTime gameTime)
         {
-            MouseState mouse = Mouse.GetState();
-            var position = new Vector2(mouse.X, mouse.Y);
-            bool pressed = mouse.LeftButton == ButtonState.Pressed;
+            int x, y;
+            bool pressed = (SDL_GetMouseState(out x, out y) & LeftButton) != 0;
+            var position = new Vector2(x, y);
             if (pressed != mouseDown)
             {
                 mouseDown = pressed;
