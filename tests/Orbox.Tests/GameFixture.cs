@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using OrboxC.Core.Entities;
+using OrboxC.Core.Entities.GameModels.Redirects;
 using OrboxC.Core.ScreenManager;
+using OrboxC.Level;
 using OrboxCWP7.Android;
 using Xunit;
 
@@ -15,14 +21,16 @@ namespace Orbox.Tests
     /// Tests hand work to that thread and wait for frames; the player's progress goes to a
     /// temporary HOME.
     /// </summary>
-    public sealed class GameFixture
+    public sealed class GameFixture : IDisposable
     {
         private readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        private readonly List<Action> script = new List<Action>();
+        private readonly string home;
         private long frames;
 
         public GameFixture()
         {
-            string home = Path.Combine(Path.GetTempPath(), "orbox-tests-" + Guid.NewGuid().ToString("N"));
+            home = Path.Combine(Path.GetTempPath(), "orbox-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
 
@@ -42,6 +50,11 @@ namespace Orbox.Tests
         }
 
         public OrboxGame.OrboxGame Game { get; private set; }
+
+        public void Dispose()
+        {
+            Directory.Delete(home, true);
+        }
 
         public GameScreen MainMenu { get; private set; }
 
@@ -106,8 +119,14 @@ namespace Orbox.Tests
             }
         }
 
+        public GameScreen Top
+        {
+            get { return Screens.Last(); }
+        }
+
         /// <summary>
-        /// Leaves the backdrop and the main menu, then shows the screen on top of them.
+        /// Leaves the backdrop and the main menu, then shows the screen on top of them. A first
+        /// tap off every button lets the screen see a finger lift, as it must before it counts one.
         /// </summary>
         public void Show(GameScreen screen)
         {
@@ -118,33 +137,105 @@ namespace Orbox.Tests
                 if (screen != null)
                     ScreenManager.AddScreen(screen);
             });
+            Tap(20, 20);
+        }
+
+        /// <summary>
+        /// A level built by LevelFactory from rows of map codes, shown on its own.
+        /// </summary>
+        public Level ShowLevel(int goal, params string[] rows)
+        {
+            string[][] cells = rows.Select(row => row.Split(' ')).ToArray();
+            var map = new Map(cells.Max(row => row.Length), cells.Length, goal);
+            for (int y = 0; y < cells.Length; y++)
+                for (int x = 0; x < cells[y].Length; x++)
+                    map.Add(x, y, cells[y][x]);
+            Level level = Run(() => LevelFactory.Create(Game, map));
+            Show(level);
+            return level;
+        }
+
+        /// <summary>
+        /// Moves the orb and waits until it has stood still for a while.
+        /// </summary>
+        public void Move(Level level, Direction direction)
+        {
+            Run(() => level.Player.Move(direction));
+            WaitUntil(() => level.Player.IsStopped);
+            WaitFrames(25);
+        }
+
+        /// <summary>
+        /// Runs one step a frame on the game's thread and waits until the last has run.
+        /// </summary>
+        public void Script(params Action[] steps)
+        {
+            Run(() => script.AddRange(steps));
+            WaitUntil(() => script.Count == 0);
             WaitFrames(2);
         }
 
         /// <summary>
-        /// A finger on the screen for a few frames.
+        /// A finger down for two frames after eight without one, which a screen that has seen a
+        /// finger lift counts once.
         /// </summary>
         public void Tap(float x, float y)
         {
             var position = new Vector2(x, y);
-            Run(() => TouchScreen.Down(position));
-            WaitFrames(3);
-            Run(() => TouchScreen.Up(position));
-            WaitFrames(3);
+            Action wait = () => { };
+            Script(wait, wait, wait, wait, wait, wait, wait, wait,
+                   () => TouchScreen.Down(position), wait, () => TouchScreen.Up(position));
+        }
+
+        /// <summary>
+        /// What the game prints on standard output while the action runs.
+        /// </summary>
+        public string Output(Action action)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
         }
 
         public void Drag(Vector2 from, Vector2 to)
         {
-            Run(() => TouchScreen.Down(from));
-            WaitFrames(1);
-            for (int step = 1; step <= 4; step++)
-            {
-                Vector2 position = Vector2.Lerp(from, to, step / 4f);
-                Run(() => TouchScreen.Move(position));
-                WaitFrames(1);
-            }
-            Run(() => TouchScreen.Up(to));
-            WaitFrames(2);
+            Script(() => TouchScreen.Down(from),
+                   () => TouchScreen.Move(Vector2.Lerp(from, to, 0.25f)),
+                   () => TouchScreen.Move(Vector2.Lerp(from, to, 0.5f)),
+                   () => TouchScreen.Move(Vector2.Lerp(from, to, 0.75f)),
+                   () => TouchScreen.Move(to),
+                   () => TouchScreen.Up(to));
+        }
+
+        /// <summary>
+        /// The keys that MonoGame's keyboard reports as down.
+        /// </summary>
+        public List<Keys> Keys
+        {
+            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        /// <summary>
+        /// The phone's back key: Escape down for one frame.
+        /// </summary>
+        public void PressBack()
+        {
+            Script(() => Keys.Add(Microsoft.Xna.Framework.Input.Keys.Escape),
+                   () => Keys.Remove(Microsoft.Xna.Framework.Input.Keys.Escape));
+        }
+
+        public void WaitFor<T>()
+        {
+            WaitUntil(() => ScreenManager.GetScreens().Last() is T);
         }
 
         private sealed class Pump : GameComponent
@@ -162,6 +253,11 @@ namespace Orbox.Tests
                 Action action;
                 while (fixture.work.TryTake(out action))
                     action();
+                if (fixture.script.Count > 0)
+                {
+                    fixture.script[0]();
+                    fixture.script.RemoveAt(0);
+                }
                 Interlocked.Increment(ref fixture.frames);
             }
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using OrboxC.Core.Entities;
 using Xunit;
@@ -19,7 +20,24 @@ namespace Orbox.Tests
         {
             Assert.Equal(new[] { "BackgroundScreen", "MainMenuScreen" },
                          game.Screens.Take(2).Select(screen => screen.GetType().Name));
-            Assert.True(game.Run(() => LevelCollection.Current.Count) > 0);
+            Assert.Equal(7, game.Run(() => LevelCollection.Current.Count));
+        }
+
+        [Fact]
+        public void SocialAndBuyButtonsHandTheirAddressesToTheBrowser()
+        {
+            game.Show(null);
+            string output = game.Output(() =>
+            {
+                game.Tap(405, 410);
+                game.Tap(475, 410);
+                game.Tap(690, 330);
+            });
+
+            string[] lines = output.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(3, lines.Length);
+            Assert.Equal(3, lines.Distinct().Count());
+            Assert.All(lines, line => Assert.StartsWith("VIEW http", line));
         }
     }
 }
