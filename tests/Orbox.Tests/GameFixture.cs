@@ -162,7 +162,7 @@ namespace Orbox.Tests
         {
             Run(() => level.Player.Move(direction));
             WaitUntil(() => level.Player.IsStopped);
-            WaitFrames(25);
+            WaitFrames(30);
         }
 
         /// <summary>
