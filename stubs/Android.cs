@@ -95,9 +95,7 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
-        Portrait = 1
+        Landscape = 0
     }
 }
 
@@ -122,7 +120,6 @@ namespace Android.Views
         NoTitle = 1
     }
 
-    [Flags]
     public enum WindowManagerFlags
     {
         Fullscreen = 0x400
@@ -130,11 +127,11 @@ namespace Android.Views
 
     public sealed class Window
     {
-        public WindowManagerFlags Flags { get; private set; }
-
+        /// <summary>
+        /// Nothing to do here: the game asks MonoGame for a full-screen window itself.
+        /// </summary>
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
         {
-            Flags = (Flags & ~mask) | (flags & mask);
         }
     }
 }
