@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
 using OrbocB.Core.Helpers;
 using OrboxC.Core.Components;
@@ -90,6 +91,47 @@ namespace Orbox.Tests
             }
 
             Assert.Equal(new Vector2(x, y), game.Run(() => new Vector2(level.Player.ClientX, level.Player.ClientY)));
+        }
+
+        [Fact]
+        public void IceCracksAtTheFirstTouchAndBreaksOnlyAtTheSecond()
+        {
+            Level level = game.ShowLevel(16, "## <> .. ii .. ##");
+            game.Move(level, Direction.Right);
+            game.WaitFrames(60);
+            Assert.Single(game.Run(() => level.GetFiguresByType(FigureTypes.Ice).ToList()));
+
+            game.Move(level, Direction.Right);
+            game.WaitFor<LevelCompleteScreen>();
+        }
+
+        [Theory]
+        [InlineData(@"## ## ## ##;## ss \# ##;## ## <> ##;## ## ## ##", Direction.Up, Direction.Right)]
+        [InlineData(@"## ## ## ##;## #/ ss ##;## <> ## ##;## ## ## ##", Direction.Up, Direction.Left)]
+        [InlineData(@"## ## ## ##;## ## <> ##;## ss /# ##;## ## ## ##", Direction.Down, Direction.Right)]
+        [InlineData(@"## ## ## ##;## <> ## ##;## #\ ss ##;## ## ## ##", Direction.Down, Direction.Left)]
+        public void AMirrorPassesAnOrbFromAboveOrBelowOnFromItsOwnCell(string rows, Direction move, Direction side)
+        {
+            Level level = game.ShowLevel(1, rows.Split(';'));
+            game.Move(level, move);
+
+            Assert.Equal(new[] { side }, game.Run(() => level.GetFiguresByType(FigureTypes.Sensor).Cast<Sensor>().Single().Touches.ToArray()));
+        }
+
+        [Fact]
+        public void ATeleportOfTheNinthPairIsDrawn()
+        {
+            var map = new Map(1, 1, 1);
+            map.Add(0, 0, "t9");
+            Figure teleport = game.Run(() => LevelFactory.Create(game.Game, map).Figures[0, 0]);
+            game.Run(() =>
+            {
+                var batch = new SpriteBatch(game.Game.GraphicsDevice);
+                teleport.Load();
+                batch.Begin();
+                teleport.Draw(0, batch);
+                batch.End();
+            });
         }
 
         [Fact]

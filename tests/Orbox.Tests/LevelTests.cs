@@ -80,6 +80,28 @@ namespace Orbox.Tests
         }
 
         [Fact]
+        public void NextLeavesTheStoredBestOfTheLevelItStartsOutOfTheTotal()
+        {
+            LevelCollection levels = LevelCollection.Current;
+            game.Run(() =>
+            {
+                GameScreen.Settings = new Settings();
+                GameScreen.Settings[2].Value = 40;
+                levels.Switch(1);
+            });
+            game.Show(game.Run(() => levels.ActiveLevel));
+            int[] totals = game.Run(() =>
+            {
+                int before = levels.TotalScore;
+                levels.Next();
+                return new[] { before, levels.TotalScore };
+            });
+
+            Assert.Equal(2, game.Run(() => levels.Number));
+            Assert.Equal(totals[0] - 40, totals[1]);
+        }
+
+        [Fact]
         public void AnOrbThatLeavesTheGridComesBackWithTheLastPathAsAGhost()
         {
             Level level = game.ShowLevel(1, "## ## ## ##", "## <> .. ..", "## ## ## ##");

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using OrboxB.Core.Components;
 using OrboxC.Core.Components;
@@ -92,6 +93,20 @@ namespace Orbox.Tests
             Assert.Equal(-550, dragTo(left));
             Assert.Equal(0, dragTo(right));
             Assert.Equal(0, dragTo(right));
+        }
+
+        [Fact]
+        public void ADisposedLevelLeavesTheSharedBackgroundsToTheOtherScreens()
+        {
+            Level level = game.ShowLevel(1, "<> ..");
+            bool[] disposed = game.Run(() =>
+            {
+                game.ScreenManager.RemoveScreen(level);
+                level.Dispose();
+                return Enumerable.Range(1, 12)
+                    .Select(n => game.Game.Content.Load<Texture2D>(@"images\backgrounds\back" + n).IsDisposed).ToArray();
+            });
+            Assert.DoesNotContain(true, disposed);
         }
 
         [Fact]

@@ -233,6 +233,7 @@ namespace OrboxC.Core.Entities
             _counts[(int)FigureTypes.Sensor] = GetFiguresByType(FigureTypes.Sensor).Count()*4;
             _counts[(int)FigureTypes.Coin] = GetFiguresByType(FigureTypes.Coin).Count();
             _counts[(int)FigureTypes.Ice] = GetFiguresByType(FigureTypes.Ice).Count();
+            _counts[(int)FigureTypes.Exit] = GetFiguresByType(FigureTypes.Exit).Count();
 
             bombProgress.Load(Game);
             sensorsProgress.Load(Game);

@@ -120,7 +120,10 @@ namespace OrboxC.Core.Entities
             index = index >= levelList.Count ? 0 : index;
             activeLevel = levelList[(index >= levelList.Count) ? 0 : index];
             if (index > 0)
+            {
+                Switch(index + 1);
                 _screenManager.AddScreen(ActiveLevel);
+            }
             else
 
 

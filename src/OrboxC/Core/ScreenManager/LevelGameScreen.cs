@@ -96,10 +96,11 @@ namespace OrboxC.Core.ScreenManager
         /// <param name="flag"></param>
         protected virtual void Dispose(bool flag)
         {
-            // The texture is released only on an explicit Dispose, never from the finalizer.
+            // The texture is let go only on an explicit Dispose, never from the finalizer. The shared
+            // content manager owns it, so other screens that load it still get a live texture.
             if (flag && backGradient != null)
             {
-                backGradient.Dispose();
+                backGradient = null;
             }
         }
 

@@ -68,6 +68,7 @@ namespace OrboxB.Core.Entities.GameModels
 			// plays.
 			this.Sprite =
 				TextureFactory.Create<AnimatedTexture>(this.Game.Content, animatedSprite, 24, 15);
+			this.Sprite.Pause();
 
 			this.Sprite.AnimationComplete += new EventHandler(Sprite_AnimationComplete);
 

@@ -127,7 +127,7 @@ namespace OrboxC.Core.Entities.GameModels
     {
       Level.Win();
       Sprite2.Stop();
-      Sprite = null;
+      Sprite2 = null;
     }
 
 

@@ -29,7 +29,8 @@ namespace OrboxC.Core.Entities.GameModels
             new Color(255, 117, 198),
             new Color(255, 132, 0),
             new Color(142, 0, 255),
-            new Color(200, 0, 0)
+            new Color(200, 0, 0),
+            new Color(255, 255, 255)
         };
 
         public Teleport(Game game, ILevel level, ITexture texture)

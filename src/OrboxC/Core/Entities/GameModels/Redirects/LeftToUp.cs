@@ -14,8 +14,8 @@ namespace OrboxC.Core.Entities.GameModels.Redirects
 
         /// <summary>
         /// A player from the Left steps right onto the piece and continues up with (0, -1). One
-        /// from Up steps up and continues left with (-1, 0). Other sides only get the animation and
-        /// sound.
+        /// from Up steps down onto it and continues left with (-1, 0). Other sides only get the
+        /// animation and sound.
         /// </summary>
         public override bool Touch(IPlayer player, int x, int y, bool moved)
         {
@@ -29,7 +29,7 @@ namespace OrboxC.Core.Entities.GameModels.Redirects
                     break;
                 case Direction.Up:
                     Level.WayPoints.Add(player, 0, 1);
-                    player.ClientY -= 1;
+                    player.ClientY += 1;
                     InvokeTouch(player, -1, 0);
                     break;
                 default:

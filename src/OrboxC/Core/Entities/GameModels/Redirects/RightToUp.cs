@@ -29,7 +29,7 @@ namespace OrboxC.Core.Entities.GameModels.Redirects
                     break;
                 case Direction.Up:
                     Level.WayPoints.Add(player, 0, 1);
-                    player.ClientY -= 1;
+                    player.ClientY += 1;
                     InvokeTouch(player, 1, 0);
                     break;
                 default:
