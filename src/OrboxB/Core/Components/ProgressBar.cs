@@ -13,7 +13,7 @@ namespace OrboxB.Core.Components
 
         protected Texture2D backgroundTexture; 
         protected Texture2D fillTexture; 
-        protected SpriteFont font1;
+        protected SpriteFont font;
 
         public int Width { get; set; }
         public int Height { get; set; }
@@ -34,13 +34,13 @@ namespace OrboxB.Core.Components
         }
 
         /// <summary>
-        /// Must run before Draw, which uses both textures and font1.
+        /// Must run before Draw, which uses both textures and font.
         /// </summary>
         public void Load(Game game)
         {
             backgroundTexture = game.Content.Load<Texture2D>("images\\rightMenu\\status");
             fillTexture = game.Content.Load<Texture2D>("images\\rightMenu\\status-bar-fill");
-            font1 = game.Content.Load<SpriteFont>("fonts\\alienSmall");
+            font = game.Content.Load<SpriteFont>("fonts\\alienSmall");
         }
 
         public void Draw(SpriteBatch spriteBatch)
@@ -54,13 +54,13 @@ namespace OrboxB.Core.Components
 
             // The percentage has at least two digits: 0.05 gives "05%" and 1 gives "100%".
             var str = string.Format("{0:00}%", System.Math.Round(Value * 100));
-            var textInBarSize = font1.MeasureString(str);
+            var textInBarSize = font.MeasureString(str);
 
             spriteBatch.Draw(backgroundTexture, outerRectangle, Color.White);
             spriteBatch.Draw(fillTexture, innerRectangle, Color.White);
             // The text is centred on Width, not on the 120 px frame, then shifted right by 3 and
             // down by 3.
-            spriteBatch.DrawString(font1, str, Position + new Vector2(BoundingBox.Width / 2 - (textInBarSize.X / 2) + 3, 3), Color.White);
+            spriteBatch.DrawString(font, str, Position + new Vector2(BoundingBox.Width / 2 - (textInBarSize.X / 2) + 3, 3), Color.White);
         }
     }
 }

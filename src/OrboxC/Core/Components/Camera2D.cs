@@ -4,7 +4,7 @@ namespace OrboxC.Core.Components
 {
     /// <summary>
     /// Camera holding position, rotation and zoom. The default starts at 0.8 zoom; the transform is
-    /// rebuilt on every call to TrasformationRule.
+    /// rebuilt on every call to GetTransformation.
     /// </summary>
     public class Camera2D
     {
@@ -59,7 +59,7 @@ namespace OrboxC.Core.Components
         /// The order matters. Moving by -position puts the camera point at the origin, so rotation
         /// and zoom pivot around it; the last translation then places that point at offset.
         /// </summary>
-        public Matrix TrasformationRule(Vector2 offset)
+        public Matrix GetTransformation(Vector2 offset)
         {
             _transform = Matrix.CreateTranslation(new Vector3(-_pos.X, -_pos.Y, 0)) *
                                          Matrix.CreateRotationZ(Rotation) *

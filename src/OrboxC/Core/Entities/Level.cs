@@ -20,8 +20,8 @@ namespace OrboxC.Core.Entities
         #region Embedded data
 
         private const int ScorePerWP = 10;
-        private const string sledBVName = "ways\\sledAV";
-        private const string sledBHName = "ways\\sledA";
+        private const string sledAVName = "ways\\sledAV";
+        private const string sledAHName = "ways\\sledA";
 
         private const int LevelNumberPosY = 58;
         private const int LevelScorePosY = 110;
@@ -35,8 +35,8 @@ namespace OrboxC.Core.Entities
        
         #region Fields
 
-        private ITexture sledBSprite;
-        private ITexture sledBVSprite;
+        private ITexture sledASprite;
+        private ITexture sledAVSprite;
 
         private ProgressBar bombProgress = new ProgressBar(120, 25, Vector2.Zero);
         private ProgressBar sensorsProgress = new ProgressBar(120, 25, Vector2.Zero);
@@ -98,7 +98,7 @@ namespace OrboxC.Core.Entities
             WayPoints =  new WayPointCollection(ScorePerWP);
             camera = new Camera2D(zoom);
             // The level matrix is computed once from the offset and zoom given at construction.
-            _scaleMatrix = camera.TrasformationRule(offset);
+            _scaleMatrix = camera.GetTransformation(offset);
         }
         
         private void InitPositions()
@@ -251,8 +251,8 @@ namespace OrboxC.Core.Entities
             mobileGraphics = Game.Content.Load<SpriteFont>("fonts\\mobileGraphics");
             alienFont = Game.Content.Load<SpriteFont>("fonts\\alien");
             scoreSprite = Game.Content.Load<Texture2D>("images\\rightMenu\\menu");
-            sledBSprite = TextureFactory.Create<StaticTexture>(Game.Content, sledBHName, 1);
-            sledBVSprite = TextureFactory.Create<StaticTexture>(Game.Content, sledBVName, 1);
+            sledASprite = TextureFactory.Create<StaticTexture>(Game.Content, sledAHName, 1);
+            sledAVSprite = TextureFactory.Create<StaticTexture>(Game.Content, sledAVName, 1);
 
             ITexture startGame = TextureFactory.Create<AnimatedTexture>(Game.Content, "players\\startGame",25, 13);
             restartSound = new EffectWrapper(Game.Content, "out");
@@ -470,19 +470,19 @@ namespace OrboxC.Core.Entities
             if (OldWayPoints != null)
             {
                 var wayPointOld = OldWayPoints.Where(item => item.FromX >= maxX || item.FromY >= maxY || item.FromX < 0 || item.FromY < 0);
-                ITexture spr = sledBSprite;
+                ITexture spr = sledASprite;
                 foreach (WayPoint wayPoint in wayPointOld)
                 {
                     // The sprite stays as chosen for the previous waypoint when neither coordinate
                     // matches.
                     if (wayPoint.FromX == wayPoint.ToX)
                     {
-                        spr = sledBVSprite;
+                        spr = sledAVSprite;
                     }
 
                     if (wayPoint.FromY == wayPoint.ToY)
                     {
-                        spr = sledBSprite;
+                        spr = sledASprite;
                     }
 
                     spr.DrawFrame(spriteBatch,
@@ -493,17 +493,17 @@ namespace OrboxC.Core.Entities
 
             var wayPoints = WayPoints.Where(item => item.FromX >= maxX || item.FromY >= maxY || item.FromX < 0 || item.FromY < 0);
 
-            ITexture spr2 = sledBSprite;
+            ITexture spr2 = sledASprite;
             foreach (WayPoint wayPoint in wayPoints)
             {
                 if (wayPoint.FromX == wayPoint.ToX)
                 {
-                    spr2 = sledBVSprite;
+                    spr2 = sledAVSprite;
                 }
 
                 if (wayPoint.FromY == wayPoint.ToY)
                 {
-                    spr2 = sledBSprite;
+                    spr2 = sledASprite;
                 }
                 spr2.DrawFrame(spriteBatch, new Vector2(wayPoint.FromX * 32, wayPoint.FromY * 32), new Color(3, 111, 219, 100));
             }
@@ -526,8 +526,8 @@ namespace OrboxC.Core.Entities
                 mission.Progress = (int)((double)(_counts[(int)mission.Type] - value) / _counts[(int)mission.Type] * 100);
             }
 
-            // Win2 fires at most once per attempt. _playerWin latches it, and only Restart, Reload
-            // and LoadContent clear it.
+            // WinByGoals fires at most once per attempt. _playerWin latches it, and only Restart,
+            // Reload and LoadContent clear it.
             if (!_playerWin)
             {
                 int bombCount = GetFiguresByType(FigureTypes.Bomb).Count();
@@ -537,40 +537,40 @@ namespace OrboxC.Core.Entities
                 if (Goal == 2 && bombCount == 0)
                 {
                     _playerWin = true;
-                    player.Win2();
+                    player.WinByGoals();
                 }
 
                 int sensorCount = GetFiguresByType(FigureTypes.Sensor).Cast<Sensor>().Count(item => item.Active);
                 if (Goal == 4 && sensorCount == 0)
                 {
                     _playerWin = true;
-                    player.Win2();
+                    player.WinByGoals();
                 }
 
                 if (Goal == 6 && bombCount == 0 && sensorCount == 0)
                 {
                     _playerWin = true;
-                    player.Win2();
+                    player.WinByGoals();
                 }
 
                 int coinCount = GetFiguresByType(FigureTypes.Coin).Count();
                 if (Goal == 8 && coinCount == 0)
                 {
                     _playerWin = true;
-                    player.Win2();
+                    player.WinByGoals();
                 }
 
                 int iceCount = GetFiguresByType(FigureTypes.Ice).Count();
                 if (Goal == 16 && iceCount == 0)
                 {
                     _playerWin = true;
-                    player.Win2();
+                    player.WinByGoals();
                 }
 
                 if (Goal == 24 && iceCount == 0 && coinCount == 0)
                 {
                     _playerWin = true;
-                    player.Win2();
+                    player.WinByGoals();
                 }
             }
         }

@@ -18,9 +18,9 @@ namespace OrboxC.Core.Helpers
             return dimention;
         }
 
-        public static IEnumerable<T> OrderBy<T, TKey>(this T[,] dimention, System.Func<T, TKey> predicate)
+        public static IEnumerable<T> OrderBy<T, TKey>(this T[,] dimention, System.Func<T, TKey> keySelector)
         {
-            return dimention.Where(item => true).OrderBy(predicate);
+            return dimention.Where(item => true).OrderBy(keySelector);
         }
 
         /// <summary>

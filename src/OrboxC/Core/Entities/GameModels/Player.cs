@@ -131,7 +131,7 @@ namespace OrboxC.Core.Entities.GameModels
     }
 
 
-    void playerWin2Complete(object sender, EventArgs e)
+    void playerWinByGoalsComplete(object sender, EventArgs e)
     {
       Level.Win();
       Sprite.Stop();
@@ -348,10 +348,10 @@ namespace OrboxC.Core.Entities.GameModels
       end.Play();
     }
 
-    public void Win2()
+    public void WinByGoals()
     {
       Sprite = TextureFactory.Create<AnimatedTexture>(Game.Content, "win3", 8, 5);
-      Sprite.AnimationComplete += playerWin2Complete;
+      Sprite.AnimationComplete += playerWinByGoalsComplete;
 
       offset2 = new Vector2(-112, -112);
 

@@ -13,8 +13,8 @@ namespace OrboxCWP7.Android.Core.Components
     public class MapImporter : IMapImporter
     {
         /// <summary>
-        /// Reads Content/levels/{file}.dat. The first line holds the size index between one leading
-        /// and one trailing character, e.g. "[3]" gives 3. Each following line is a row of
+        /// Reads Content/levels/{file}.dat. The first line holds the goal between one leading and
+        /// one trailing character, e.g. "[3]" gives 3. Each following line is a row of
         /// space-separated cells.
         /// </summary>
         public Map Load(string file, ContentManager content)
@@ -28,27 +28,27 @@ namespace OrboxCWP7.Android.Core.Components
                         lines.Add(reader.ReadLine());
                     }
 
-                    var map = ParseLines(lines.Skip(1).ToArray());
+                    var rows = ParseLines(lines.Skip(1).ToArray());
 
                     // A first line shorter than two characters or a non-numeric body throws here;
                     // an empty file fails at First().
-                    int sizeIndex = int.Parse(lines.First().Substring(1, lines.First().Length - 2));
+                    int goal = int.Parse(lines.First().Substring(1, lines.First().Length - 2));
 
 
                     // The width is the longest row, so shorter rows leave their trailing cells
                     // unset. An empty cell list makes Max throw.
-                    Map m = new Map(map.Max(item => item.Length), map.Count, sizeIndex);
-                    for (int i = 0; i < map.Count; i++)
+                    Map map = new Map(rows.Max(item => item.Length), rows.Count, goal);
+                    for (int i = 0; i < rows.Count; i++)
                     {
-                        string[] value = map[i];
+                        string[] value = rows[i];
                         for (int j = 0; j < value.Length; j++)
                         {
                             // Cells are added as (column, row): j is x and i is y.
-                            m.Add(j, i, value[j]);
+                            map.Add(j, i, value[j]);
                         }
                     }
 
-                    return m;
+                    return map;
                 }
         }
 
