@@ -597,7 +597,7 @@ namespace OrboxC.Core.Entities
                 DrawOutboundWaypoints(spriteBatch);
                 // Figures are drawn in order of type value, so types with higher values draw on
                 // top.
-                IEnumerable<Figure> figurs = ArrayHelpers.OrderBy(Figures, item => (int) item.Type);
+                IEnumerable<Figure> figurs = ArrayHelpers.OrderBy(Figures, item => item.Type);
                 foreach (var fig in figurs)
                 {
                     fig.Draw((float) gameTime.ElapsedGameTime.TotalSeconds, SpriteBatch);

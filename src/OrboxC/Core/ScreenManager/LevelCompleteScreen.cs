@@ -205,8 +205,6 @@ namespace OrboxC.Core.ScreenManager
 
         public override void Draw(GameTime gameTime)
         {
-            var spriteBatch = ScreenManager.SpriteBatch;
-
             this.DrawScoreBoard();
 
             base.Draw(gameTime);

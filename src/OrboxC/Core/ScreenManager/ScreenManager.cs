@@ -273,8 +273,8 @@ namespace OrboxC.Core.ScreenManager
 		{
 			// Calc scale matrix according to current Virtual <-> preferred backbuffer
 			scaleMatrix = Matrix.CreateScale(
-						   (float)DeviceManager.PreferredBackBufferWidth / (float)VirtualWidth,
-						   (float)DeviceManager.PreferredBackBufferHeight / (float)VirtualHeight,
+						   (float)DeviceManager.PreferredBackBufferWidth / VirtualWidth,
+						   (float)DeviceManager.PreferredBackBufferHeight / VirtualHeight,
 						   1);
 		}
 
@@ -289,7 +289,7 @@ namespace OrboxC.Core.ScreenManager
 
 		protected float GetVirtualAspectRatio()
 		{
-			return (float)VirtualWidth / (float)VirtualHeight;
+			return (float)VirtualWidth / VirtualHeight;
 		}
 
 		protected void ResetViewport()

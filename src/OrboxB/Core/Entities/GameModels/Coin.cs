@@ -13,7 +13,7 @@ namespace OrboxB.Core.Entities.GameModels
 	/// <summary>
 	/// A coin. Touching it replaces its own grid cell with a Space that plays the pickup animation.
 	/// </summary>
-	[FigureType(@"\$\$", @"coin" + @"/" + @"coin", typeof (AnimatedTexture), 18, 15)]
+	[FigureType(@"\$\$", @"coin/coin", typeof (AnimatedTexture), 18, 15)]
 	public class Coin : Figure
 	{
 		public Coin(Game game, ILevel level, ITexture sprite)

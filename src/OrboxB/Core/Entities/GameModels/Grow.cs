@@ -14,7 +14,7 @@ namespace OrboxB.Core.Entities.GameModels
 	/// A tile whose first touch plays its growth animation once and is passed to the Figure
 	/// handling. After that it refuses entry.
 	/// </summary>
-	[FigureType(@"\*\*", @"grow" + @"/" + @"grow", typeof (AnimatedTexture), 15, 20)]
+	[FigureType(@"\*\*", @"grow/grow", typeof (AnimatedTexture), 15, 20)]
 	public class Grow : Figure
 	{
 		private EffectWrapper growSound;

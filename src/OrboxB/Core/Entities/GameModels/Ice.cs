@@ -14,7 +14,7 @@ namespace OrboxB.Core.Entities.GameModels
 	/// Ice. The first touch cracks it and blocks the player. The next touch with IsTouched set
 	/// plays the break and lets the player through. It is deleted when that animation ends.
 	/// </summary>
-	[FigureType(@"ii", @"ice" + @"/" + @"ice")]
+	[FigureType(@"ii", @"ice/ice")]
 	public class Ice : Figure
 	{
 		#region Const

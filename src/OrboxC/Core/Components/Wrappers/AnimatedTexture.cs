@@ -61,7 +61,7 @@ namespace OrboxC.Core.Components.Wrappers
             }
             // The frame time is half of 1/fps. For example, 10 fps gives 0.05 s per frame, so 20
             // frames are shown each second.
-            timePerFrame = 0.5f / (float)framesPerSec;
+            timePerFrame = 0.5f / framesPerSec;
             frame = 0;
             totalElapsed = 0f;
             paused = false;

@@ -42,8 +42,7 @@ namespace OrboxC.Core.Components.Wrappers
         /// </summary>
         public static ITexture Create(Type type, ContentManager content, string assetName, int framesCount, int fps)
         {
-            var object2 = Activator.CreateInstance(type);
-            var texture = (ITexture) object2;
+            var texture = (ITexture) Activator.CreateInstance(type);
             if(texture != null && !string.IsNullOrEmpty(assetName))
             {
                 texture.Load(content, assetName, framesCount, fps);

@@ -344,7 +344,7 @@ namespace OrboxC.Core.Entities.GameModels
       offset = new Vector2(-23, -23);
       offset2 = new Vector2(-86, -86);
 
-      end = new EffectWrapper(Game.Content, string.Format("exit1"));
+      end = new EffectWrapper(Game.Content, "exit1");
       end.Play();
     }
 
@@ -355,7 +355,7 @@ namespace OrboxC.Core.Entities.GameModels
 
       offset2 = new Vector2(-112, -112);
 
-      end = new EffectWrapper(Game.Content, string.Format("exit2"));
+      end = new EffectWrapper(Game.Content, "exit2");
       end.Play();
     }
 
