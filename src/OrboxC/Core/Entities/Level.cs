@@ -77,7 +77,7 @@ namespace OrboxC.Core.Entities
         private SpriteFont mobileGraphics;
         private SpriteFont alienFont;
         private Texture2D scoreSprite;
-        public static int ScoreBoardWidthValue = 165;
+        public static int ScoreBoardWidthValue = ScoreBoardWidth;
         bool lose;
         protected Game Game
         {
@@ -104,7 +104,7 @@ namespace OrboxC.Core.Entities
         private void InitPositions()
         {
             // The panel occupies the rightmost 165 virtual pixels over the full virtual height.
-            _scoreBoard = new Rectangle(ScreenManager.VirtualWidth - 165, 0, 165, ScreenManager.VirtualHeight);
+            _scoreBoard = new Rectangle(ScreenManager.VirtualWidth - ScoreBoardWidth, 0, ScoreBoardWidth, ScreenManager.VirtualHeight);
 
             _levelNum = string.Format("Level {0}", Levels.Number);
             Vector2 size = alienFont.MeasureString(_levelNum);
@@ -246,7 +246,7 @@ namespace OrboxC.Core.Entities
         {
             // The panel is 165 virtual pixels wide; the stored width follows the screen's
             // horizontal scale. For example, a scale of 1.5 gives 247.
-            ScoreBoardWidthValue = (int)(ScreenManager.Scale.M11 * 165);
+            ScoreBoardWidthValue = (int)(ScreenManager.Scale.M11 * ScoreBoardWidth);
             LastKey = Keyboard.GetState();
             mobileGraphics = Game.Content.Load<SpriteFont>("fonts\\mobileGraphics");
             alienFont = Game.Content.Load<SpriteFont>("fonts\\alien");
@@ -486,7 +486,7 @@ namespace OrboxC.Core.Entities
                     }
 
                     spr.DrawFrame(spriteBatch,
-                                 new Vector2(wayPoint.FromX * 32, wayPoint.FromY * 32),
+                                 new Vector2(wayPoint.FromX * Figure.CellSize, wayPoint.FromY * Figure.CellSize),
                                  new Color(40, 40, 40));
                 }
             }
@@ -505,7 +505,7 @@ namespace OrboxC.Core.Entities
                 {
                     spr2 = sledASprite;
                 }
-                spr2.DrawFrame(spriteBatch, new Vector2(wayPoint.FromX * 32, wayPoint.FromY * 32), new Color(3, 111, 219, 100));
+                spr2.DrawFrame(spriteBatch, new Vector2(wayPoint.FromX * Figure.CellSize, wayPoint.FromY * Figure.CellSize), new Color(3, 111, 219, 100));
             }
         }
         public void CheckGoals()
@@ -534,40 +534,40 @@ namespace OrboxC.Core.Entities
                 // These checks compare the whole Goal value, not single bits, so only the exact
                 // combinations 2, 4, 6, 8, 16 and 24 trigger a win here. Missions, by contrast,
                 // are built from individual bits.
-                if (Goal == 2 && bombCount == 0)
+                if (Goal == (int)LevelGoals.BlowAllBombs && bombCount == 0)
                 {
                     _playerWin = true;
                     player.WinByGoals();
                 }
 
                 int sensorCount = GetFiguresByType(FigureTypes.Sensor).Cast<Sensor>().Count(item => item.Active);
-                if (Goal == 4 && sensorCount == 0)
+                if (Goal == (int)LevelGoals.ActivateSensors && sensorCount == 0)
                 {
                     _playerWin = true;
                     player.WinByGoals();
                 }
 
-                if (Goal == 6 && bombCount == 0 && sensorCount == 0)
+                if (Goal == (int)(LevelGoals.BlowAllBombs | LevelGoals.ActivateSensors) && bombCount == 0 && sensorCount == 0)
                 {
                     _playerWin = true;
                     player.WinByGoals();
                 }
 
                 int coinCount = GetFiguresByType(FigureTypes.Coin).Count();
-                if (Goal == 8 && coinCount == 0)
+                if (Goal == (int)LevelGoals.CollectAllCoins && coinCount == 0)
                 {
                     _playerWin = true;
                     player.WinByGoals();
                 }
 
                 int iceCount = GetFiguresByType(FigureTypes.Ice).Count();
-                if (Goal == 16 && iceCount == 0)
+                if (Goal == (int)LevelGoals.BlowAllIce && iceCount == 0)
                 {
                     _playerWin = true;
                     player.WinByGoals();
                 }
 
-                if (Goal == 24 && iceCount == 0 && coinCount == 0)
+                if (Goal == (int)(LevelGoals.CollectAllCoins | LevelGoals.BlowAllIce) && iceCount == 0 && coinCount == 0)
                 {
                     _playerWin = true;
                     player.WinByGoals();

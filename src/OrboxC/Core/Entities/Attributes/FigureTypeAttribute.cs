@@ -32,7 +32,7 @@ namespace OrboxC.Core.Entities.Attributes
         /// Defaults to 10 fps.
         /// </summary>
         public FigureTypeAttribute(string type, string assetName, Type texture, int framesCount)
-            : this(type, assetName, texture, framesCount, 10)
+            : this(type, assetName, texture, framesCount, TextureFactory.FPS)
         {
         }
 

@@ -65,23 +65,23 @@ namespace OrboxC.Core.Entities.GameModels
         {
             get 
             {
-                if (this.Level.Goal == 1) { return false; }
+                if (this.Level.Goal == (int)LevelGoals.GoToExit) { return false; }
 
-                if((this.Level.Goal & 1) != 0)
+                if((this.Level.Goal & (int)LevelGoals.GoToExit) != 0)
                 {
-                    if ((this.Level.Goal & 2) != 0 && 
+                    if ((this.Level.Goal & (int)LevelGoals.BlowAllBombs) != 0 && 
                         this.Level.GetFiguresByType(FigureTypes.Bomb).Any())
                     { return true; }
 
-                    if ((this.Level.Goal & 8) != 0 &&
+                    if ((this.Level.Goal & (int)LevelGoals.CollectAllCoins) != 0 &&
                         this.Level.GetFiguresByType(FigureTypes.Coin).Any())
                     { return true; }
 
-                    if ((this.Level.Goal & 16) != 0 &&
+                    if ((this.Level.Goal & (int)LevelGoals.BlowAllIce) != 0 &&
                         this.Level.GetFiguresByType(FigureTypes.Ice).Any())
                     { return true; }
 
-                    if ((this.Level.Goal & 4) != 0 &&
+                    if ((this.Level.Goal & (int)LevelGoals.ActivateSensors) != 0 &&
                         (from Sensor item in
                              this.Level.GetFiguresByType(FigureTypes.Sensor)
                          where item.Active

@@ -270,7 +270,7 @@ namespace OrboxC.Core.Entities.GameModels
     {
       playerBoom.Stop();
       var startFigure = Level.GetFiguresByType(FigureTypes.Start).First();
-      boomPosition = new Vector2(startFigure.ClientX * 32 - 30, startFigure.ClientY * 32 - 30);
+      boomPosition = new Vector2(startFigure.ClientX * CellSize - 30, startFigure.ClientY * CellSize - 30);
       playerBoom = TextureFactory.Create<AnimatedTexture>(Game.Content, "players\\playerOut", 20, 13);
       playerBoom.AnimationComplete += playerBoom_AnimationComplete;
       restartLevelSound.Play();
