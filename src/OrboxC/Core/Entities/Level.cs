@@ -171,7 +171,7 @@ namespace OrboxC.Core.Entities
                 coinsProgress.Draw(spriteBatch);
                 y += 30;
                 coin = TextureFactory.Create<AnimatedTexture>(Game.Content, "coin\\coin",18, 15);
-                coin.DrawFrame(spriteBatch, new Vector2((int)position.X+5- ScorePerWP, (int)position.Y + (int)y-ScorePerWP));
+                coin.DrawFrame(spriteBatch, new Vector2((int)position.X+5-10, (int)position.Y + (int)y-10));
             }
 
             iceProgress.Position = new Vector2(position.X + 36, position.Y + y);
