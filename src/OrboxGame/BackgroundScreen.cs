@@ -40,7 +40,7 @@ namespace OrboxGame
             title = ScreenManager.Game.Content.Load<Texture2D>("title");
             calroto = ScreenManager.Game.Content.Load<Texture2D>("images\\mainMenu\\calroto");
             background = ScreenManager.Game.Content.Load<Texture2D>("images\\background1");
-            bgLayer1.Initialize(ScreenManager.Game.Content, "images\\background2", 480, -0.7f);
+            bgLayer1.Initialize(ScreenManager.Game.Content, "images\\background2", ScreenManager.VirtualHeight, -0.7f);
 
         }
 

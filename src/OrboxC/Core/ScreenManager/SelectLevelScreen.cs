@@ -52,7 +52,7 @@ namespace OrboxC.Core.ScreenManager
 	  this.selectLevel = ScreenManager.Game.Content.Load<Texture2D>("images\\selectLevel\\selectLev");
 	  this.totalScore = ScreenManager.Game.Content.Load<Texture2D>("images\\selectLevel\\totalScore");
       this.bgLayer1 = new ParallaxingBackground();
-      this.bgLayer1.Initialize(ScreenManager.Game.Content, "images\\background2", 480, -0.7f);
+      this.bgLayer1.Initialize(ScreenManager.Game.Content, "images\\background2", ScreenManager.VirtualHeight, -0.7f);
       this.mobilGraphics = ScreenManager.Game.Content.Load<SpriteFont>("fonts\\mobileGraphics");
       this.alienFont = ScreenManager.Game.Content.Load<SpriteFont>("fonts\\alien");
       var btnBack = new ImageButton(ScreenManager.Game.Content.Load<Texture2D>("images\\selectLevel\\backToMain"), 35, 420);
